@@ -113,7 +113,7 @@ namespace UnityEngine
         public static void Click(GameObject clicked)
         {
             if (clicked.activeSelf)
-                foreach (var behaviour in clicked.Behaviours.ToList())
+                foreach (var behaviour in clicked.Behaviours)
                     Send(behaviour, "OnMouseDown");
         }
         static void Send(MonoBehaviour behaviour, string message)
