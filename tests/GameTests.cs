@@ -40,15 +40,16 @@ public class GameTests
             .Concat(_game.Shell).Concat(_game.Lives.Objects);
 
     // Eggs never share a place, so the one furthest along is the next to leave its chute.
-    KeyCode[] Catching() =>
-        Eggs().Count == 0 ? NoKeys : new[] { Chutes[Eggs().OrderBy(e => e.Place).Last().Row] };
+    int? NextToLeave() => Eggs().OrderBy(e => e.Place).Select(e => (int?)e.Row).LastOrDefault();
+
+    KeyCode[] Catching() => NextToLeave() is int row ? new[] { Chutes[row] } : NoKeys;
 
     KeyCode[] Missing()
     {
-        if (Eggs().Count == 0)
+        if (NextToLeave() is not int row)
             return NoKeys;
-        _missedRow = Eggs().OrderBy(e => e.Place).Last().Row;
-        return new[] { Chutes[(_missedRow + 1) % 4] };
+        _missedRow = row;
+        return new[] { Chutes[(row + 1) % 4] };
     }
 
     void Run(float seconds, Func<KeyCode[]> keys = null)
