@@ -24,7 +24,7 @@ public class Player : MonoBehaviour
     void Update()
     { 
         float vertical = Input.GetAxis("Vertical");
-        float horizotal = Input.GetAxis("Horizontal");
+        float horizontal = Input.GetAxis("Horizontal");
         // Arrows move across sides by adding or subtracting 2 and within a side by 1, staying in 0
         // to 3.
         if (Input.GetKey(KeyCode.RightArrow) && Direction <= 1)
