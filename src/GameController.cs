@@ -117,8 +117,8 @@ public class GameController : MonoBehaviour
                 obj.SetActive(isActive);
         foreach (GameObject shell in Shell)
             shell.SetActive(isActive);
-        foreach (GameObject shell in Lives.Objects)
-            shell.SetActive(isActive);
+        foreach (GameObject life in Lives.Objects)
+            life.SetActive(isActive);
 
 
     }
